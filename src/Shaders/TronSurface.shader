@@ -1,0 +1,5 @@
+// Blank placeholder for missing art: the real shader is not in this repository.
+Shader "Arena/TronSurface"
+{
+    SubShader { Pass { } }
+}
