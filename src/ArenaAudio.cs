@@ -94,7 +94,7 @@ public static class ArenaAudio
         // pulse never cuts a longer one short.
         if (until > duckUntil || depth > duckDepth)
         {
-            duckUntil = until;
+            duckUntil = Mathf.Max(duckUntil, until);
             // Depth only grows while a duck is live; it drops back only in DuckFactor after
             // expiry.
             duckDepth = Mathf.Max(duckDepth, depth);
