@@ -147,7 +147,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool kept;
 
-        public GameObject(string name = "New Game Object")
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform { gameObject = this, name = name };

@@ -69,9 +69,9 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine.Rendering.Universal
 {
-    public enum AntialiasingMode { None, FastApproximateAntialiasing, SubpixelMorphologicalAntiAliasing, TemporalAntiAliasing }
+    public enum AntialiasingMode { None, FastApproximateAntialiasing, SubpixelMorphologicalAntiAliasing }
 
-    public enum AntialiasingQuality { Low, Medium, High }
+    public enum AntialiasingQuality { Low, High }
 
     public class Bloom : VolumeComponent { public FloatParameter intensity = new FloatParameter(0f); }
 
