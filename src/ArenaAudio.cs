@@ -94,10 +94,10 @@ public static class ArenaAudio
         // pulse never cuts a longer one short.
         if (until > duckUntil || depth > duckDepth)
         {
+            // Depth only grows while a duck is live; a pulse after expiry starts from its own
+            // depth.
+            duckDepth = duckUntil > Time.unscaledTime ? Mathf.Max(duckDepth, depth) : depth;
             duckUntil = Mathf.Max(duckUntil, until);
-            // Depth only grows while a duck is live; it drops back only in DuckFactor after
-            // expiry.
-            duckDepth = Mathf.Max(duckDepth, depth);
         }
     }
 
@@ -112,8 +112,7 @@ public static class ArenaAudio
         }
         else
         {
-            // Reset happens lazily here, so depth stays stale until some Gain call reads it after
-            // expiry.
+            // Cleared here too once the duck has expired.
             duckDepth = 0f;
         }
 

@@ -72,6 +72,11 @@ public class AudioTests
 
         ArenaAudio.DuckPulse(0.1f, 1f);
         Assert.Equal(0.9f, ArenaAudio.Gain(AudioBus.Sfx), 4);
+
+        // Expired with no Gain read in between: the next pulse still starts fresh.
+        Player.Advance(1f);
+        ArenaAudio.DuckPulse(0.05f, 1f);
+        Assert.Equal(0.95f, ArenaAudio.Gain(AudioBus.Sfx), 4);
     }
 
     [Fact]
