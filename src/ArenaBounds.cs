@@ -18,13 +18,11 @@ public static class ArenaBounds
     public const string GroundPath = "Arena/Ground";
 
     // SampleScene's footprint: world -54..70 on X and -50..62 on Z.
+    // The fallback spans 124 m on X and 112 m on Z, centred at (8, 0, 6).
     // These constants are kept only as the fallback for a scene with no floor
     // renderer at Arena/Ground; a warning is logged once per arena so a missing
     // floor cannot masquerade as a match on the right map.
     private const float FallbackMinX = -54f;
-    /// <summary>
-    /// Fallback spans 124 m on X and 112 m on Z, centred at (8, 0, 6).
-    /// </summary>
     private const float FallbackMaxX = 70f;
     private const float FallbackMinZ = -50f;
     private const float FallbackMaxZ = 62f;
@@ -38,12 +36,9 @@ public static class ArenaBounds
     /// </summary>
     private static bool warnedThisArena;
 
-    /// <summary>Measures the floor if no arena has been measured yet this load.</summary>
+    // Each getter measures the floor if no arena has been measured yet this load, at most once per
+    // generation; after any Measure call they only read the cache.
     public static float MinX { get { EnsureMeasured(); return minX; } }
-    /// <summary>
-    /// Each getter measures at most once per generation; after any Measure call they only read the
-    /// cache.
-    /// </summary>
     public static float MaxX { get { EnsureMeasured(); return maxX; } }
     public static float MinZ { get { EnsureMeasured(); return minZ; } }
     public static float MaxZ { get { EnsureMeasured(); return maxZ; } }
