@@ -29,7 +29,7 @@ public class ArenaShaderSet : ScriptableObject
     [Tooltip("Arena/Dissolve — the derez. Noise dissolve with a hot emissive edge, driven by a single _Dissolve 0->1 property.")]
     public Shader dissolve;
 
-    [Tooltip("Arena/DamageState — Phase 4's destructible surfaces. _Damage 0->1 plus a _Tier so an INDESTRUCTIBLE surface reads as visibly different.")]
+    [Tooltip("Arena/DamageState — destructible surfaces. _Damage 0->1 plus a _Tier so an INDESTRUCTIBLE surface reads as visibly different.")]
     public Shader damageState;
 
     [Tooltip("Arena/ForceField — Vanguard shield, shield walls, spawn dome. Additive, fresnel rim, scrolling lattice, hit flash.")]
